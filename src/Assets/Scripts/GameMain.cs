@@ -15,6 +15,7 @@ public class GameMain : MonoBehaviour
 		TMonoSingleton<UserManager>.Create();
 		TMonoSingleton<UIManager>.Create();
 		TMonoSingleton<SoundManager>.Create();
+		TMonoSingleton<OptionManager>.Create();
 		TMonoSingleton<GameManager>.Create();
 
 		TMonoSingleton<DRABEROAdManager>.Instance.ShowChartBoostInterstiscial();

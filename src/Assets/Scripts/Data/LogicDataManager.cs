@@ -35,5 +35,6 @@ public class LogicDataManager : TMonoSingleton<LogicDataManager>
 	public void Load(string path)
 	{
 		m_stringBagStorage = new StringBagStorage(path);
+		m_graphDataStorage = new GraphDataStorage(path);
 	}
 }

@@ -1,0 +1,6 @@
+public enum GraphType
+{
+	kLinear,
+	kQuadratic,
+	KPow,
+}

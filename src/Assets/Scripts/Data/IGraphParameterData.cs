@@ -1,0 +1,4 @@
+public interface IGraphParameterData
+{
+	float GetValue(float x);
+}

@@ -1,0 +1,11 @@
+public enum SupportLanguage
+{
+	kEnglish,
+	kKorean,
+	kChineseCn,
+	kRussian,
+	kFrench,
+	kDutch,
+	kSpanish,
+	kPortuguese,
+}

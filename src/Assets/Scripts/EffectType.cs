@@ -1,0 +1,4 @@
+//The game names no effect yet.
+public enum EffectType
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IFx
+{
+	void Effect(Vector3 pos);
+}

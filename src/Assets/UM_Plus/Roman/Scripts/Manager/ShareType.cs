@@ -1,0 +1,8 @@
+namespace PelbeLor
+{
+    public enum ShareType
+    {
+        kTwitter,
+        kFacebook,
+    }
+}

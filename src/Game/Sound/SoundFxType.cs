@@ -1,0 +1,11 @@
+public enum SoundFxType
+{
+	ButtonPress,
+	TileMove,
+	Shuffle,
+	Success,
+	Bgm,
+	Applause,
+	Go,
+	Ready,
+}
