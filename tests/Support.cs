@@ -101,7 +101,7 @@ public abstract class GameTest
         if (Blank.Y != width - 1)
             Run("tap " + Cells()[(width - 1) * width + Blank.X]);
         if (Blank.X != width - 1)
-            Run("tap " + Cells()[width * width - 2]);
+            Run("tap " + Cells()[width * width - 1]);
         for (int pos = 0; pos < width * width - 1 && Board.IsStart; pos++)
         {
             int[] cells = Cells();
