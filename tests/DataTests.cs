@@ -54,8 +54,7 @@ public class DataTests : GameTest
     [Fact]
     public void ProgressAndSoundSurviveARestart()
     {
-        Start();
-        Run("click UIHowToPlay OnClickNext", "click UIHowToPlay OnClickNext", "click UIHowToPlay OnClickNext");
+        StartAtTitle();
         User.bestMode = 5;
         User.bestMove[0] = 21;
         User.bestTime[2] = 12.5f;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using PelbeLor;
 using Stubs;
@@ -10,24 +9,6 @@ using Xunit;
 // The player's jobs 1 to 16, one test each, through the example host's scene and commands.
 public class PlayerJobsTests : GameTest
 {
-    static void CloseHowToPlay()
-    {
-        Run("click UIHowToPlay OnClickNext", "click UIHowToPlay OnClickNext", "click UIHowToPlay OnClickNext");
-    }
-
-    static void StartAtTitle()
-    {
-        Start();
-        CloseHowToPlay();
-    }
-
-    // The back key is read at most every 0.2 s of real time.
-    static void Back()
-    {
-        Thread.Sleep(250);
-        Run("back");
-    }
-
     [Fact]
     public void Job01_StartShowsTitleWithMusicAndHowToPlayOnlyOnFirstRun()
     {
@@ -303,7 +284,8 @@ public class PlayerJobsTests : GameTest
         Assert.False(Shown("UIExit"));
         Assert.True(Shown("UITitle/Panel/SetExitObjects"));
 
-        Run("click UITitle OnClickBtPlay", "wait 0.1");
+        Run("click UITitle OnClickBtPlay", "wait 0.3");
+        Assert.True(Shown("UIMode") && Shown("UIFade"));
         Back();
         Run("wait 1");
         Assert.True(Shown("UIMode"));
@@ -353,10 +335,13 @@ public class PlayerJobsTests : GameTest
 
         Run("click UIResult OnClickReTry", "wait 4");
         ClearWithSwaps();
-        Run("wait 2", "click UIResult OnClickShare", "wait 1");
+        Run("wait 2");
         Assert.False(Shown("UIResult/InnerPanel/BtFreeGift"));
         Assert.False(Shown("UIResult/InnerPanel/ShareFree"));
+        swaps = User.swapTilesNum;
+        Run("click UIResult OnClickShare", "wait 1");
         Assert.Equal(2, UM_ShareUtility.Shared.Count);
+        Assert.Equal(swaps, User.swapTilesNum);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using PelbeLor;
 using Stubs;
@@ -33,6 +34,24 @@ public abstract class GameTest
     {
         Driver.Reset(1);
         Start();
+    }
+
+    protected static void StartAtTitle()
+    {
+        Start();
+        CloseHowToPlay();
+    }
+
+    protected static void CloseHowToPlay()
+    {
+        Run("click UIHowToPlay OnClickNext", "click UIHowToPlay OnClickNext", "click UIHowToPlay OnClickNext");
+    }
+
+    // The back key is read at most every 0.2 s of real time.
+    protected static void Back()
+    {
+        Thread.Sleep(250);
+        Run("back");
     }
 
     protected static void Run(params string[] commands)
