@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float time { get { return (float)s_time; } }
     }
 
     public struct Touch
@@ -84,7 +83,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes { get; internal set; }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 
     public static class Resources
