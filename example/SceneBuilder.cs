@@ -2,7 +2,6 @@
 // on the stand-in engine (blank placeholder art), then started as Unity starts it.
 using System;
 using UnityEngine;
-using PelbeLor;
 using Stubs;
 
 public static class SceneBuilder

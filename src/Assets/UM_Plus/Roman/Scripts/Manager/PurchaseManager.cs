@@ -19,7 +19,6 @@ namespace PelbeLor
             m_purchaseCallbacks = new Dictionary<string, Action<string, bool>>();
             UM_InAppPurchaseManager.OnPurchaseFinished += onPurchaseFinished;
             UM_InAppPurchaseManager.OnRestoreFinished += onRestoreFinished;
-            DRABEROAdManager.Instance.CheckNoAds();
         }
 
         public void Purchase(string productId)
