@@ -24,6 +24,7 @@ namespace Stubs
         internal static bool s_loading;
         static bool s_resetting;
         static string s_playerPrefsFile;
+        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
         public static readonly List<string> Log = new List<string>();
         public static Action<string> Output;
@@ -221,15 +222,20 @@ namespace Stubs
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            var key = new KeyValuePair<Type, string>(type, name);
+            MethodInfo found;
+            if (s_methods.TryGetValue(key, out found))
+                return found;
+            for (; found == null && type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (method.Name == name && method.GetParameters().Length <= 1)
-                        return method;
+                    if (found == null && method.Name == name && method.GetParameters().Length <= 1)
+                        found = method;
                 }
             }
-            return null;
+            s_methods[key] = found;
+            return found;
         }
 
         // Calls a script; as in Unity, an exception is logged and the frame goes on.
