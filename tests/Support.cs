@@ -85,11 +85,6 @@ public abstract class GameTest
         get { return GameObject.Find("PuzzleBoard(Clone)").GetComponent<PuzzleBoard>(); }
     }
 
-    protected static PuzzleBlock Tile(int num)
-    {
-        return Board.gameObject.GetComponentsInChildren<PuzzleBlock>(true).Single(block => block.Num == num);
-    }
-
     protected static PuzzleBlock Blank
     {
         get { return Board.gameObject.GetComponentsInChildren<PuzzleBlock>(true).Single(block => block.IsBlank); }

@@ -314,11 +314,6 @@ namespace UnityEngine
             return m_gameObject.GetComponent<T>();
         }
 
-        public void SendMessage(string methodName, object value = null)
-        {
-            m_gameObject.SendMessage(methodName, value);
-        }
-
         internal virtual Component CloneComponent()
         {
             return (Component)MemberwiseClone();
