@@ -183,6 +183,7 @@ namespace Stubs
             AudioListener.volume = 1;
             UnityEngine.Random.s_random = new System.Random(seed);
             ChartboostSDK.Chartboost.Reset();
+            UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Finished;
             UM_InAppPurchaseManager.Reset();
             UM_GameServiceManager.Reset();
             UM_ShareUtility.Shared.Clear();

@@ -38,9 +38,9 @@ public class PlayerJobsTests : GameTest
 
         Run("click UITitle OnClickSetting", "click UISetting OnClickHowToPlay");
         Assert.True(Shown("UIHowToPlay/StartPageSet"));
-        Assert.False(Shown("UISetting/TouchDisabled"));
-        CloseHowToPlay();
         Assert.True(Shown("UISetting/TouchDisabled"));
+        CloseHowToPlay();
+        Assert.False(Shown("UISetting/TouchDisabled"));
     }
 
     [Fact]
@@ -328,6 +328,11 @@ public class PlayerJobsTests : GameTest
         Assert.Equal(swaps + 1, User.swapTilesNum);
         Assert.True(Shown("UIResult/GiftBoard"));
 
+        UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Skipped;
+        Run("click UIResult OnClickFreeGift", "wait 1");
+        Assert.Equal(swaps + 1, User.swapTilesNum);
+        Assert.True(Shown("UIResult/InnerPanel/BtFreeGift"));
+        UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Finished;
         Run("click UIResult OnClickFreeGift", "wait 1");
         Assert.Contains("Unity Ads: show ad in zone rewardedVideoZone", Driver.Log);
         Assert.Equal(swaps + 2, User.swapTilesNum);

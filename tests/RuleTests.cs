@@ -89,6 +89,11 @@ public class RuleTests : GameTest
         Assert.True(Shown("UIGame/GameOverPopUp"));
         Assert.Equal(0, Time.timeScale);
 
+        UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Skipped;
+        Run("click UIGame OnClickContinueGame", "wait 3");
+        Assert.True(Shown("UIGame/GameOverPopUp"));
+        Assert.False(Board.IsStart);
+        UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Finished;
         Run("click UIGame OnClickContinueGame", "wait 3");
         Assert.False(Shown("UIGame/GameOverPopUp"));
         Assert.Contains("Unity Ads: show ad in zone rewardedVideoZone", Driver.Log);
@@ -131,7 +136,7 @@ public class RuleTests : GameTest
         Run("click UITitle OnClickSetting", "click UISetting OnClickHowToPlay");
         Back();
         Assert.False(Shown("UIHowToPlay"));
-        Assert.True(Shown("UISetting/TouchDisabled"));
+        Assert.False(Shown("UISetting/TouchDisabled"));
         Back();
         Assert.False(Shown("UISetting"));
         Assert.False(Shown("UIExit"));

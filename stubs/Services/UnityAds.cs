@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements, an ad service): an ad is always ready;
-// Show logs its zone and reports the ad finished at once.
+// Show logs its zone and reports the ad finished at once (a test may set another result).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -16,6 +16,7 @@ namespace UnityEngine.Advertisements
     {
         public static bool isSupported { get { return true; } }
         public static bool allowPrecache { get; set; }
+        public static ShowResult showResult = ShowResult.Finished;
 
         public static void Initialize(string appId, bool testMode)
         {
@@ -31,7 +32,7 @@ namespace UnityEngine.Advertisements
         {
             Debug.Log("Unity Ads: show ad in zone " + (zone ?? "default"));
             if (options != null && options.resultCallback != null)
-                options.resultCallback(ShowResult.Finished);
+                options.resultCallback(showResult);
         }
     }
 }

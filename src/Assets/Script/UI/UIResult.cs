@@ -346,6 +346,7 @@ public class UIResult : UIBase
                 pause = true,
                 resultCallback = result => 
                 {
+                    if (result != ShowResult.Finished) return;
                     TMonoSingleton<UserManager>.Instance.userProperty.swapTilesNum++;
                     TMonoSingleton<UserManager>.Instance.SaveProperty(true);
                     TMonoSingleton<GameManager>.Instance.UpdateFreeGiftTime();

@@ -83,7 +83,7 @@ public class UISetting : UIBase
 
 	public void SetTouchEnable( bool _isEnable )
 	{
-        m_btTouchDisabled.SetActive(_isEnable);
+        m_btTouchDisabled.SetActive(!_isEnable);
 	}
 
 	public override bool OnBackPressed()

@@ -451,6 +451,7 @@ public class UIGame : UIBase
             {
                 pause = true,
                 resultCallback = (result) => {
+                    if (result != UnityEngine.Advertisements.ShowResult.Finished) return;
                     m_charAnimatior.Play(kChallengeCharNormal);
                     m_BgAlert.SetActive(false);
                     SetGameOverPopUp(false);
