@@ -191,8 +191,8 @@ public class UIResult : UIBase
         {
             var obj = Instantiate(Paper) as GameObject;
             obj.transform.parent = transform.FindChild("PaperSet");
-            obj.transform.position = new Vector3((float)UnityEngine.Random.Range(-1000,1000)*0.001f, (float)UnityEngine.Random.Range(1400,6000)*0.001f, 1.0f);
-            float _scale = (float)UnityEngine.Random.Range(800,1550)*0.001f;
+            obj.transform.position = new Vector3(UnityEngine.Random.Range(-1000,1000)*0.001f, UnityEngine.Random.Range(1400,6000)*0.001f, 1.0f);
+            float _scale = UnityEngine.Random.Range(800,1550)*0.001f;
             obj.transform.localScale = new Vector3( _scale, _scale, 1f );
             if( m_paperCount%3 == 0 )
             {
@@ -208,7 +208,7 @@ public class UIResult : UIBase
             }
             m_paperCount++;
             m_paperList.Add( obj );
-            Invoke( "MakePapers", (float)UnityEngine.Random.Range(0,100)*0.001f );
+            Invoke( "MakePapers", UnityEngine.Random.Range(0,100)*0.001f );
         }
     }
 	public void OnClickMenu()

@@ -87,7 +87,7 @@ public class UIHowToPlay : UIBase
     {
         TMonoSingleton<SoundManager>.Instance.PlayFx(SoundFxType.ButtonPress);
         m_state += 1;
-        if((int)m_state > 3)
+        if(m_state > HowToState.kClose)
         {
             m_state = HowToState.kClose;
         }

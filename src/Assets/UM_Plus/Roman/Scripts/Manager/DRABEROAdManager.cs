@@ -291,7 +291,7 @@ namespace PelbeLor
                     return;
                 }
 
-                if ((double)this.AdMobInterstiscialMinute >= (DateTime.UtcNow - m_lastAdMobInterstisialTime).TotalMinutes)
+                if (AdMobInterstiscialMinute >= (DateTime.UtcNow - m_lastAdMobInterstisialTime).TotalMinutes)
                 {
                     return;
                 }
