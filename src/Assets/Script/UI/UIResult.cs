@@ -275,9 +275,9 @@ public class UIResult : UIBase
 		m_lbResultMinute.text = string.Format("{0:00}",(int)_time/60);
 	}
 
-	public void SetResultMoves(int m_moves)
+	public void SetResultMoves(int _moves)
 	{
-		m_lbResultMove.text = m_moves.ToString();
+		m_lbResultMove.text = _moves.ToString();
 	}
 
     public void SetResultScore(int _score)
@@ -379,16 +379,16 @@ public class UIResult : UIBase
 
         string mode = TMonoSingleton<GameManager>.Instance.m_mode.ToString();
         string address = "http://slidegame.example/get";
-        string kShareString = string.Empty;
+        string shareString = string.Empty;
         if(TMonoSingleton<GameManager>.Instance.IsChallenge)
         {
-            kShareString = string.Format("{0} in #SlidetheNUMBER Challenge. Best score is {1}. Can you beat it? [{2}]",m_lbScore.text, m_lbResultMove.text, address); 
+            shareString = string.Format("{0} in #SlidetheNUMBER Challenge. Best score is {1}. Can you beat it? [{2}]",m_lbScore.text, m_lbResultMove.text, address); 
         }
         else
         {
-            kShareString = string.Format("I cleared the {0}x{0} mode by moving {1} times & {2}:{3} in #SlidetheNUMBER. Can  you beat it? [{4}]", TMonoSingleton<GameManager>.Instance.m_mode, m_lbResultMove.text, m_lbResultMinute.text, m_lbResultSecond.text, address); 
+            shareString = string.Format("I cleared the {0}x{0} mode by moving {1} times & {2}:{3} in #SlidetheNUMBER. Can  you beat it? [{4}]", TMonoSingleton<GameManager>.Instance.m_mode, m_lbResultMove.text, m_lbResultMinute.text, m_lbResultSecond.text, address); 
         }
-		UM_ShareUtility.ShareMedia("Slide The NUMBER",  kShareString, tex);
+		UM_ShareUtility.ShareMedia("Slide The NUMBER",  shareString, tex);
 
 		if(m_shareFreeGift.activeSelf)
 		{
