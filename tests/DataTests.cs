@@ -9,7 +9,7 @@ using PelbeLor.Library.Data;
 using Stubs;
 using Xunit;
 
-// Jobs 17 to 20 and the data they rest on: plists, the string bag, graphs, saved progress, bonus share.
+// The data the jobs rest on: plists, the string bag, graphs, saved progress, bonus share.
 public class DataTests : GameTest
 {
     [Fact]

@@ -6,11 +6,11 @@ using PelbeLor;
 using Stubs;
 using Xunit;
 
-// The player's jobs 1 to 16, one test each, through the example host's scene and commands.
+// The player's jobs, one test each, through the example host's scene and commands.
 public class PlayerJobsTests : GameTest
 {
     [Fact]
-    public void Job01_StartShowsTitleWithMusicAndHowToPlayOnlyOnFirstRun()
+    public void StartShowsTitleWithMusicAndHowToPlayOnlyOnFirstRun()
     {
         Start();
         Assert.True(Shown("UITitle"));
@@ -25,7 +25,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job02_HowToPlayTurnsThreePagesAndGivesSettingsItsTouchBack()
+    public void HowToPlayTurnsThreePagesAndGivesSettingsItsTouchBack()
     {
         Start();
         Assert.True(Shown("UIHowToPlay/StartPageSet"));
@@ -44,7 +44,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job03_ModeSelectUnlocksTheNextSizeOnlyAndGoesBack()
+    public void ModeSelectUnlocksTheNextSizeOnlyAndGoesBack()
     {
         StartAtTitle();
         Run("click UITitle OnClickBtPlay", "wait 1");
@@ -67,7 +67,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job04_TapsSlideTilesUntilTheBoardIsInOrder()
+    public void TapsSlideTilesUntilTheBoardIsInOrder()
     {
         StartAtTitle();
         PlayMode(3);
@@ -99,7 +99,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job05_ResultShowsTheClearAndLeadsToNextRetryAndMenu()
+    public void ResultShowsTheClearAndLeadsToNextRetryAndMenu()
     {
         StartAtTitle();
         PlayMode(3);
@@ -128,7 +128,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job06_SwapTilesExchangeTwoTilesOrOpenTheStore()
+    public void SwapTilesExchangeTwoTilesOrOpenTheStore()
     {
         StartAtTitle();
         PlayMode(3);
@@ -158,7 +158,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job07_ResetStartsTheSameSizeAnew()
+    public void ResetStartsTheSameSizeAnew()
     {
         StartAtTitle();
         PlayMode(4);
@@ -176,7 +176,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job08_PauseStopsTheClockUntilResumeOrMenu()
+    public void PauseStopsTheClockUntilResumeOrMenu()
     {
         StartAtTitle();
         PlayMode(3);
@@ -199,7 +199,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job09_ChallengeScoresEachSizeUpToEightByEight()
+    public void ChallengeScoresEachSizeUpToEightByEight()
     {
         StartAtTitle();
         User.swapTilesNum = 200;
@@ -227,7 +227,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job10_StoreAnswersUnpaidUnlessATestPays()
+    public void StoreAnswersUnpaidUnlessATestPays()
     {
         StartAtTitle();
         Run("click UITitle OnClickStore");
@@ -246,7 +246,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job11_SettingsTurnTheSoundOffAndOn()
+    public void SettingsTurnTheSoundOffAndOn()
     {
         StartAtTitle();
         Run("click UITitle OnClickSetting");
@@ -264,7 +264,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job12_GameServiceShowsLeaderboardsAndAchievements()
+    public void GameServiceShowsLeaderboardsAndAchievements()
     {
         StartAtTitle();
         Run("click UITitle OnClickBtGameService");
@@ -275,7 +275,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job13_BackKeyStepsBackFromEachScreen()
+    public void BackKeyStepsBackFromEachScreen()
     {
         StartAtTitle();
         Back();
@@ -313,7 +313,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job14_FreeGiftAndShareEachGiveOneSwapTileInTenMinutes()
+    public void FreeGiftAndShareEachGiveOneSwapTileInTenMinutes()
     {
         StartAtTitle();
         PlayMode(3);
@@ -350,7 +350,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job15_MoreAppsCoversTheTitleWhileShown()
+    public void MoreAppsCoversTheTitleWhileShown()
     {
         StartAtTitle();
         bool coveredWhileShown = false;
@@ -362,7 +362,7 @@ public class PlayerJobsTests : GameTest
     }
 
     [Fact]
-    public void Job16_AnAdShowsAfterThirtyFiveSecondsWithoutATouch()
+    public void AnAdShowsAfterThirtyFiveSecondsWithoutATouch()
     {
         StartAtTitle();
         Run("wait 1");

@@ -148,7 +148,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Job21_TouchesGoByPriorityAndStopAtAForcedTaker()
+    public void TouchesGoByPriorityAndStopAtAForcedTaker()
     {
         var calls = new List<string>();
         Driver.LoadScene(() =>
