@@ -179,6 +179,7 @@ public class PlayerJobsTests : GameTest
     public void PauseStopsTheClockUntilResumeOrMenu()
     {
         StartAtTitle();
+        User.bestMode = 7;
         PlayMode(3);
         Run("click UIGame OnClickBtPause");
         Assert.True(Shown("UIPause"));
@@ -196,6 +197,13 @@ public class PlayerJobsTests : GameTest
         Assert.True(Shown("UIMode"));
         Assert.False(Shown("UIGame"));
         Assert.Equal(1, Time.timeScale);
+
+        // Left during its shuffle, a board stops shuffling; the next board shuffles in full.
+        Run("click UIMode/Mode8/Bt onClick", "wait 1.8", "pause", "resume", "click UIPause OnMenuButton", "wait 1");
+        Run("click UIMode/Mode3/Bt onClick", "wait 4");
+        Assert.NotEqual("123456780", string.Concat(Cells()));
+        Assert.True(Board.IsStart);
+        Assert.DoesNotContain(Driver.Log, line => line.StartsWith("Exception"));
     }
 
     [Fact]
@@ -213,7 +221,13 @@ public class PlayerJobsTests : GameTest
             if (size < 8)
             {
                 Assert.Equal("+" + Board.score + " Score", Label("UIGame/ChallengeClear/SpLbBack/LbScore"));
-                Run("wait 1.7", "wait 6");
+                Run("wait 1.7");
+                // The next size shuffles its own count of times; 8x8 a fixed hundred.
+                FieldInfo shuffleCount = typeof(PuzzleBoard).GetField("m_shuffleCount", BindingFlags.Instance | BindingFlags.NonPublic);
+                int shuffles = 0;
+                for (int frame = 0; frame < 360; frame++, Driver.Step())
+                    shuffles = Math.Max(shuffles, (int)shuffleCount.GetValue(Board));
+                Assert.Equal(new[] { 80, 125, 180, 98, 100 }[size - 3], shuffles);
             }
         }
         Run("wait 2");

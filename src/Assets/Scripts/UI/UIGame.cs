@@ -351,7 +351,7 @@ public class UIGame : UIBase
     {
         m_lbScore.text = "+" + _score + " Score";
 
-        m_challengeClear.SetActive(true);
+        m_challengeClear.SetActive(_isActive);
     }
 
     public void SetAlertBg()

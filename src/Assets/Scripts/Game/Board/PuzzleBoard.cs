@@ -246,15 +246,18 @@ public class PuzzleBoard : MonoBehaviour
 
 		float shuffleTimeCount = m_heightBlock * m_heightBlock * 5;
 
-		if(m_widthBlock > 6)
-			shuffleTimeCount = m_heightBlock * m_heightBlock * 2;
-		else if(m_widthBlock > 7)
+		if(m_widthBlock > 7)
 			shuffleTimeCount = 100f;
+		else if(m_widthBlock > 6)
+			shuffleTimeCount = m_heightBlock * m_heightBlock * 2;
 
 		while(m_shuffleCount < shuffleTimeCount)
 		{
 			if(false == UIManager.Instance.UIGame.gameObject.activeSelf)
-				yield return false;
+			{
+				m_shuffleCount = 0;
+				yield break;
+			}
 			
 			for (int i = 0; i < 2; i++) 
 			{
