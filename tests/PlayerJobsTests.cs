@@ -212,6 +212,7 @@ public class PlayerJobsTests : GameTest
         StartAtTitle();
         User.swapTilesNum = 200;
         Run("click UITitle OnClickBtPlay", "wait 1", "click UIMode OnClickChallenge", "wait 4");
+        FieldInfo shuffleCount = typeof(PuzzleBoard).GetField("m_shuffleCount", BindingFlags.Instance | BindingFlags.NonPublic);
         int total = 0;
         for (int size = 3; size <= 8; size++)
         {
@@ -223,7 +224,6 @@ public class PlayerJobsTests : GameTest
                 Assert.Equal("+" + Board.score + " Score", Label("UIGame/ChallengeClear/SpLbBack/LbScore"));
                 Run("wait 1.7");
                 // The next size shuffles its own count of times; 8x8 a fixed hundred.
-                FieldInfo shuffleCount = typeof(PuzzleBoard).GetField("m_shuffleCount", BindingFlags.Instance | BindingFlags.NonPublic);
                 int shuffles = 0;
                 for (int frame = 0; frame < 360; frame++, Driver.Step())
                     shuffles = Math.Max(shuffles, (int)shuffleCount.GetValue(Board));
